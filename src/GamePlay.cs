@@ -32,8 +32,7 @@ public class GamePlay : MonoBehaviour
     void Update()
     {
         // The countdown runs only while timerCheck is set. Before StartGame, Level_Time is still
-        // the value set in Story_Theme, so the else branch does not fire; level 9 sets no time, so
-        // it stays 0 and TimerOver fires at once.
+        // the value set in Story_Theme, so the else branch does not fire.
         if (timerCheck && Level_Time >= 0)
         {           
             Level_Time -= Time.deltaTime;
@@ -88,7 +87,7 @@ public class GamePlay : MonoBehaviour
         { Level_Story.text = "Enemy is now hiding . Dont let them escape"; Level_Time = 250; }
 
         else if (LeveL_Selected == 9)
-        { Level_Story.text = "Finally its time to Finish them. Kill their Mind Master"; }
+        { Level_Story.text = "Finally its time to Finish them. Kill their Mind Master"; Level_Time = 300; }
     }
 
     /// <summary>
