@@ -34,9 +34,10 @@ public class AppodealAdsManager : MonoBehaviour
         }
         else if (instance != this)
         {
-            // A duplicate from a reloaded scene is destroyed, but the SDK setup below still runs
-            // for it in this Awake.
+            // A duplicate from a reloaded scene is destroyed, and the SDK setup below is left to
+            // the manager that is kept.
             Destroy(gameObject);
+            return;
         }
 
         AppodealAds.Unity.Api.Appodeal.disableLocationPermissionCheck();
