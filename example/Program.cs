@@ -23,8 +23,11 @@ public static class Game
         }
     }
 
-    public static void Start() =>
+    public static void Start()
+    {
         Engine.Start(new[] { "Main_Menu", "LevelSelection", "GamePlay" }, new Action[] { MainMenuScene, LevelSelectionScene, GamePlayScene });
+        Engine.Frame(FrameTime);
+    }
 
     /// <summary>"escape" holds Escape for a frame, "wait SECONDS" runs frames, "NAME [ARG]" taps.</summary>
     public static void Do(string line)
