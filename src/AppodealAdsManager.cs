@@ -21,6 +21,8 @@ public class AppodealAdsManager : MonoBehaviour
     public int ShowInterstitialAfter;
 
     public _adPosition bannerPosition;
+    // Set once a ShowBanner call finds the banner loaded; until then the screens call it each frame.
+    public bool bannerShown;
     public bool IsTesting;
     public static AppodealAdsManager instance = null;
     public void Awake()
@@ -49,7 +51,8 @@ public class AppodealAdsManager : MonoBehaviour
 
     public void ShowBanner()
     {
-        if (Appodeal.isLoaded(Appodeal.BANNER))
+        bannerShown = Appodeal.isLoaded(Appodeal.BANNER);
+        if (bannerShown)
             if (bannerPosition == _adPosition.Top)
                 Appodeal.show(Appodeal.BANNER_TOP);
             else if (bannerPosition == _adPosition.Bottom)

@@ -45,7 +45,7 @@ public class GamePlay : MonoBehaviour
                TimerOver();
         }
 
-        if (!Appodeal.isLoaded(Appodeal.BANNER))
+        if (!AppodealAdsManager.instance.bannerShown)
             AppodealAdsManager.instance.ShowBanner();
 
         // Gameplay wants the banner at the bottom; the main menu switches it to top, so it is

@@ -38,7 +38,7 @@ public class Main_Menu : MonoBehaviour
                 GameEscape = true;
             }
 
-        if (!Appodeal.isLoaded(Appodeal.BANNER))
+        if (!AppodealAdsManager.instance.bannerShown)
             AppodealAdsManager.instance.ShowBanner();
 
         // The main menu wants the banner at the top; the other screens move it back to the bottom.

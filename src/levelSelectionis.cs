@@ -54,7 +54,7 @@ public class levelSelectionis : MonoBehaviour
 
     void Update()
     {
-        if (!Appodeal.isLoaded(Appodeal.BANNER))
+        if (!AppodealAdsManager.instance.bannerShown)
             AppodealAdsManager.instance.ShowBanner();
 
         // Keeps the banner at the bottom on this screen, just as gameplay does.

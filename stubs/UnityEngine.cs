@@ -65,6 +65,7 @@ namespace UnityEngine
         public static void Frame(float seconds)
         {
             Time.deltaTime = seconds * Time.timeScale;
+            Time.unscaledTime += seconds;
             var live = Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.Components).OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
             foreach (var behaviour in live.Where(b => !b.started))
             {
@@ -240,7 +241,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime, timeScale = 1;
+        public static float deltaTime, timeScale = 1, unscaledTime;
     }
 
     public static class Mathf

@@ -52,6 +52,9 @@ public class GameTests
     [Fact]
     public void OneAdsManagerSetsUpTheSdkOnceAndTheBannerFollowsTheScreen()
     {
+        // The stand-in loads the banner a second after setup; the menu shows it once it has.
+        Play("wait 1");
+        AssertLast("ads: show banner at top");
         Play("Play LevelSelection");
         AssertLast("ads: show banner at bottom");
         Play("Back");
@@ -63,9 +66,11 @@ public class GameTests
     }
 
     [Fact]
-    public void InterstitialShowsOnTheNthTryThenCountsAgain()
+    public void BannerLoadedDuringGameplayShowsAndInterstitialShowsOnTheNthTryThenCountsAgain()
     {
         Enter(0, 0);
+        Play("wait 1");
+        AssertLast("ads: show banner at bottom");
         Play("StartGame");
         Assert.Equal(0, Count("ads: show interstitial"));
         Play("Pause");
