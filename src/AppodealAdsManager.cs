@@ -22,7 +22,7 @@ public class AppodealAdsManager : MonoBehaviour
 
     public _adPosition bannerPosition;
     // Set once a ShowBanner call finds the banner loaded; until then the screens call it each frame.
-    public bool bannerShown;
+    public bool bannerShown { get; private set; }
     public bool IsTesting;
     public static AppodealAdsManager instance = null;
     public void Awake()
