@@ -12,7 +12,7 @@ public class GamePlay : MonoBehaviour
     public GameObject[] Level_HealthBar;
     public GameObject GamePlay_UI, Mini_map, ObjectiveDialogue, PauseDialogue, GameOverDialogue, LevelCompleteDialogue, RateUsDialogue, GameCompleteDialogue, Timeover_Dialogue;
     public Text Total_Enemy, Level_Story, Timer_Text;
-    private int LeveL_Selected,Total_Enemies;
+    private int Level_Selected,Total_Enemies;
     private float Level_Time;
     private bool timerCheck;
 
@@ -20,7 +20,7 @@ public class GamePlay : MonoBehaviour
     {
         // Index of the chosen level, written by the level selection screen or Next_Level; it
         // indexes Levels and Level_HealthBar.
-        LeveL_Selected = PlayerPrefs.GetInt("levelConditions");
+        Level_Selected = PlayerPrefs.GetInt("levelConditions");
         Story_Theme();
     }
 
@@ -59,34 +59,34 @@ public class GamePlay : MonoBehaviour
 
     void Story_Theme()
     {
-        if (LeveL_Selected == 0)
+        if (Level_Selected == 0)
         { Level_Story.text = "Kill all Ogres and Clear the Area"; Level_Time = 180; }
 
-        else if (LeveL_Selected == 1)
+        else if (Level_Selected == 1)
         { Level_Story.text = "Ogre has attacked the city. Kill them all"; Level_Time = 160; }
 
-        else if (LeveL_Selected == 2)
+        else if (Level_Selected == 2)
         { Level_Story.text = "Horde of Ogre attacked on your loved ones. Execute them all"; Level_Time = 150; }
 
-        else if (LeveL_Selected == 3)
+        else if (Level_Selected == 3)
         { Level_Story.text = "Enemy Ogre is trying to destroy the city. Kill them all and dont let them Escape"; Level_Time = 140; }
 
-        else if (LeveL_Selected == 4)
+        else if (Level_Selected == 4)
         { Level_Story.text = "Ogre Horde has attacked on your family. Kill them before they kill your FAMILY"; Level_Time = 150; }
 
-        else if (LeveL_Selected == 5)
+        else if (Level_Selected == 5)
         { Level_Story.text = "Ogre are getting stronger and sending more Army. Finish Them"; Level_Time = 160; }
 
-        else if (LeveL_Selected == 6)
+        else if (Level_Selected == 6)
         { Level_Story.text = "Kill them Before they Kill YOU"; Level_Time = 200; }
 
-        else if (LeveL_Selected == 7)
+        else if (Level_Selected == 7)
         { Level_Story.text = "Enemies are still wandering in city find them and kill them"; Level_Time = 220; }
 
-        else if (LeveL_Selected == 8)
+        else if (Level_Selected == 8)
         { Level_Story.text = "Enemy is now hiding . Dont let them escape"; Level_Time = 250; }
 
-        else if (LeveL_Selected == 9)
+        else if (Level_Selected == 9)
         { Level_Story.text = "Finally its time to Finish them. Kill their Mind Master"; Level_Time = 300; }
     }
 
@@ -96,19 +96,19 @@ public class GamePlay : MonoBehaviour
     /// </summary>
     void Level_Handler()
     {
-        if (LeveL_Selected == 3)
+        if (Level_Selected == 3)
         { Player.transform.position = new Vector3(224.64f, 9.836f, 88.27f); }
-        else if (LeveL_Selected == 4)
+        else if (Level_Selected == 4)
         { Player.transform.position = new Vector3(267.2f, 4.012f, 182.7f); }
-        else if (LeveL_Selected == 5)
+        else if (Level_Selected == 5)
         { Player.transform.position = new Vector3(251.3f, 4.012f, 150.11f); }
-        else if (LeveL_Selected == 6)
+        else if (Level_Selected == 6)
         { Player.transform.position = new Vector3(276.79f, 4.012f, 155.12f); }
-        else if (LeveL_Selected == 7)
+        else if (Level_Selected == 7)
         { Player.transform.position = new Vector3(265.94f, 7.14f, 107.23f); }
-        else if (LeveL_Selected == 8)
+        else if (Level_Selected == 8)
         { Player.transform.position = new Vector3(265.94f, 7.14f, 107.23f); }
-        else if (LeveL_Selected == 9)
+        else if (Level_Selected == 9)
         { Player.transform.position = new Vector3(182.6f, 4.012f, 105.9f); }
     }
 
@@ -181,16 +181,16 @@ public class GamePlay : MonoBehaviour
         ObjectiveDialogue.SetActive(false); Time.timeScale = 1;
         Level_Handler();
         Mini_map.SetActive(true);
-        Levels[LeveL_Selected].SetActive(true);        
+        Levels[Level_Selected].SetActive(true);        
         // The enemy count is the number of children under the level's first child; each death
         // lowers it through EnemyDie.
-        Total_Enemies = Levels[LeveL_Selected].transform.GetChild(0).transform.childCount;
+        Total_Enemies = Levels[Level_Selected].transform.GetChild(0).transform.childCount;
       
         Total_Enemy.text = string.Empty + Total_Enemies;
         GamePlay_UI.SetActive(true);
         Player.SetActive(true);
         timerCheck = true;
-        Level_HealthBar[LeveL_Selected].SetActive(true);
+        Level_HealthBar[Level_Selected].SetActive(true);
     }
 
     public void Pause()
@@ -237,7 +237,7 @@ public class GamePlay : MonoBehaviour
     {
         // Reloading the same scene makes Start read this new index and show the next level's
         // mission.
-        PlayerPrefs.SetInt("levelConditions", LeveL_Selected+1);
+        PlayerPrefs.SetInt("levelConditions", Level_Selected+1);
         Destroy(Player);
         AppodealAdsManager.instance.ShowInterstitial();
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
@@ -277,9 +277,9 @@ public class GamePlay : MonoBehaviour
         if(Total_Enemies == 0)
         {
             timerCheck = false;
-            if (LeveL_Selected == 2)
+            if (Level_Selected == 2)
             {Invoke("Rate_Us", 3f);}
-            else if (LeveL_Selected == 9)
+            else if (Level_Selected == 9)
             {Invoke("Game_Completed", 3f);}
             else
             {Invoke("Level_Completed", 3f);}
