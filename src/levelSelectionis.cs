@@ -9,7 +9,6 @@ using AppodealAds.Unity.Api;
 [ExecuteInEditMode]
 public class levelSelectionis : MonoBehaviour
 {
-    private int i , lvlno;
     public GameObject[] levels;
     public GameObject[] Lock_Images;
     public GameObject UI, LoadingScreen;
@@ -33,9 +32,8 @@ public class levelSelectionis : MonoBehaviour
         AppodealAdsManager.instance.ShowBanner();
     }
 
-    public void OpenLevel(int a)
+    public void OpenLevel(int lvlno)
     {
-        lvlno = a;
         // Levels above the unlocked index are ignored even when the button is clicked.
         if (lvlno <= PlayerPrefs.GetInt("Level"))
         {
